@@ -276,6 +276,7 @@ namespace norlenia
                 if (url.Contains("gpmall-main-web/manage/bpoc/supOrderList"))
                 {
                     DealOrderList.DealOrder(this.chromeBrowser, this);
+                    DealOrderList.DealOrderListGoods(this.chromeBrowser, this);
                 }
 
 
@@ -297,7 +298,7 @@ namespace norlenia
                     Resource.is_insert_error = false;
                     DisableInput();
                     //单品发布，自动录入信息
-                    SdzcyInsertData.InsertData(this.chromeBrowser);
+                    SdzcyInsertData2.InsertData(this.chromeBrowser, this);
                 }
                 else
                 {

@@ -14,7 +14,9 @@ namespace norlenia
         [STAThread]
         static void Main()
         {
+#if NET
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 

@@ -1,0 +1,127 @@
+using CefSharp;
+using CefSharp.WinForms;
+using norlenia.DB;
+using norlenia.Lib;
+using System.Reflection;
+using Xunit;
+
+namespace norlenia.Tests;
+
+[CollectionDefinition("app", DisableParallelization = true)]
+public class AppCollection : ICollectionFixture<App>
+{
+}
+
+/// <summary>
+/// The program as Program.Main starts it (code pages, Chromium, database, Form1), on its own UI
+/// thread, against the stand-in servers that run.sh starts.
+/// </summary>
+public class App
+{
+    public const string Gov = "http://ggzyjyzx.shandong.gov.cn:8282";
+    public static readonly Form1 Form;
+
+    static App()
+    {
+        var ready = new ManualResetEventSlim();
+        var thread = new Thread(() =>
+        {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var settings = new CefSettings { Locale = "zh-CN" };
+            settings.CachePath = Path.Combine(Path.GetTempPath(), "norlenia-test-cache-" + Guid.NewGuid().ToString("N"));
+            Cef.Initialize(settings);
+            Dbop.Instance.init();
+            form = new Form1();
+            form.Shown += (s, e) => ready.Set();
+            Application.Run(form);
+        });
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.IsBackground = true;
+        thread.Start();
+        ready.Wait(TimeSpan.FromSeconds(60));
+        Form = form;
+        Until(() => Browser.Address.Contains("gpmall-main-web/index"), 60);
+    }
+
+    private static Form1 form;
+
+    public static ChromiumWebBrowser Browser => Form.chromeBrowser;
+
+    public static T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
+
+    public static void Ui(Action action) => Form.Invoke(action);
+
+    /// <summary>A private control or field of Form1, as the program wires it.</summary>
+    public static T Field<T>(string name) =>
+        (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Form);
+
+    public static void Click(string button) => Ui(() => Field<System.Windows.Forms.Button>(button).PerformClick());
+
+    public static void Until(Func<bool> condition, int seconds = 20)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (!condition())
+        {
+            if (DateTime.Now > end) throw new TimeoutException("condition not met in " + seconds + " s");
+            Thread.Sleep(200);
+        }
+    }
+
+    /// <summary>Loads url in Form1's browser and waits for its load to end.</summary>
+    public static void Load(string url, int seconds = 30)
+    {
+        var loaded = new ManualResetEventSlim();
+        EventHandler<FrameLoadEndEventArgs> handler = (s, e) => { if (e.Url == url || e.Url.StartsWith(url)) loaded.Set(); };
+        Browser.FrameLoadEnd += handler;
+        try
+        {
+            Ui(() => Browser.LoadUrl(url));
+            Assert.True(loaded.Wait(TimeSpan.FromSeconds(seconds)), "not loaded: " + url);
+        }
+        finally
+        {
+            Browser.FrameLoadEnd -= handler;
+        }
+    }
+
+    public static object Eval(string script) => Browser.EvaluateScriptAsync(script).Result.Result;
+
+    private static Form OpenForm(Func<Form, bool> match) =>
+        Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(match));
+
+    /// <summary>Waits for a message box, closes it and gives its text.</summary>
+    public static string CloseMessageBox(int seconds = 20)
+    {
+        Form box = null;
+        Until(() => (box = OpenForm(f => f.GetType().Name == "MessageBoxForm")) != null, seconds);
+        string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        Ui(() => box.Close());
+        return text;
+    }
+
+    /// <summary>Waits for a save dialog, names the file and accepts it.</summary>
+    public static void AnswerSaveDialog(string path, int seconds = 30)
+    {
+        Form dialog = null;
+        Until(() => (dialog = OpenForm(f => f.GetType().Name == "DialogForm")) != null, seconds);
+        Ui(() =>
+        {
+            var box = Controls(dialog).OfType<ComboBox>().First(c => c.Text.EndsWith(".xlsx"));
+            box.Text = path;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+        });
+    }
+
+    private static IEnumerable<Control> Controls(Control parent) =>
+        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+    /// <summary>Logs in on the gov login page as a person would, and waits for the login state.</summary>
+    public static void Login(string account)
+    {
+        if (Resource.sdzcy_account == account && Resource.IsSdzcyLogin) return;
+        Load(Gov + "/gp-auth-web/#/login?origin=oauth");
+        Browser.WaitForSelectorAsync(".login-btn").Wait();
+        Eval($"$('input[placeholder=\"请输入账号\"]').val('{account}'); $('input[placeholder=\"请输入密码\"]').val('pw'); $('.login-btn').click();");
+        Until(() => Resource.sdzcy_account == account && Resource.IsSdzcyLogin);
+    }
+}
