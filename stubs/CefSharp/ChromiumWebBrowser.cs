@@ -556,8 +556,8 @@ namespace CefSharp.WinForms
             base.Dispose(disposing);
         }
 
-        // The browser, its main frame and its host in one.
-        class Host : IBrowser, IFrame, IBrowserHost
+        // The browser, its main frame and its host in one; public, as SubWinCsObj reaches it through dynamic.
+        public class Host : IBrowser, IFrame, IBrowserHost
         {
             readonly ChromiumWebBrowser b;
             public Host(ChromiumWebBrowser b) { this.b = b; }

@@ -38,6 +38,7 @@ static class Gov
         ["/all-portal/gpfa-goodslibrary-web"] = "publish.html",
         ["/gpfa-main-web/index"] = "fa.html",
         ["/gov.js"] = "gov.js",
+        ["/orders.js"] = "orders.js",
     };
 
     static Gov()

@@ -3,6 +3,7 @@ using CefSharp.WinForms;
 using norlenia.DB;
 using norlenia.Lib;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace norlenia.Tests;
@@ -24,6 +25,7 @@ public class App
     static App()
     {
         var ready = new ManualResetEventSlim();
+        Form1 created = null;
         var thread = new Thread(() =>
         {
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
@@ -31,19 +33,17 @@ public class App
             settings.CachePath = Path.Combine(Path.GetTempPath(), "norlenia-test-cache-" + Guid.NewGuid().ToString("N"));
             Cef.Initialize(settings);
             Dbop.Instance.init();
-            form = new Form1();
-            form.Shown += (s, e) => ready.Set();
-            Application.Run(form);
+            created = new Form1();
+            created.Shown += (s, e) => ready.Set();
+            Application.Run(created);
         });
         thread.SetApartmentState(ApartmentState.STA);
         thread.IsBackground = true;
         thread.Start();
         ready.Wait(TimeSpan.FromSeconds(60));
-        Form = form;
+        Form = created;
         Until(() => Browser.Address.Contains("gpmall-main-web/index"), 60);
     }
-
-    private static Form1 form;
 
     public static ChromiumWebBrowser Browser => Form.chromeBrowser;
 
@@ -55,14 +55,15 @@ public class App
     public static T Field<T>(string name) =>
         (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Form);
 
-    public static void Click(string button) => Ui(() => Field<System.Windows.Forms.Button>(button).PerformClick());
+    /// <summary>Clicks a button of Form1 without waiting, as a click may open a modal box.</summary>
+    public static void Click(string button) => Form.BeginInvoke(new Action(() => Field<System.Windows.Forms.Button>(button).PerformClick()));
 
-    public static void Until(Func<bool> condition, int seconds = 20)
+    public static void Until(Func<bool> condition, int seconds = 20, [CallerArgumentExpression("condition")] string what = null)
     {
         var end = DateTime.Now.AddSeconds(seconds);
         while (!condition())
         {
-            if (DateTime.Now > end) throw new TimeoutException("condition not met in " + seconds + " s");
+            if (DateTime.Now > end) throw new TimeoutException(what + ": not met in " + seconds + " s");
             Thread.Sleep(200);
         }
     }
@@ -119,6 +120,7 @@ public class App
     public static void Login(string account)
     {
         if (Resource.sdzcy_account == account && Resource.IsSdzcyLogin) return;
+        Load(Gov + "/gpmall-main-web/index?regionguid=1487001");
         Load(Gov + "/gp-auth-web/#/login?origin=oauth");
         Browser.WaitForSelectorAsync(".login-btn").Wait();
         Eval($"$('input[placeholder=\"请输入账号\"]').val('{account}'); $('input[placeholder=\"请输入密码\"]').val('pw'); $('.login-btn').click();");

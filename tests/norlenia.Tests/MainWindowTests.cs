@@ -1,0 +1,84 @@
+using norlenia.Lib;
+using Xunit;
+
+namespace norlenia.Tests;
+
+[Collection("app")]
+public class MainWindowTests
+{
+    [Fact]
+    public void StartsOnTheGovIndexTitledWithTheVersion()
+    {
+        Assert.Equal("dorvinixv1.0.0", App.Ui(() => App.Form.Text));
+        Assert.Contains("山东省政府采购网上商城", App.Browser.GetSourceAsync().Result);
+    }
+
+    [Fact]
+    public void AddressBarGoesAndBackForwardReturn()
+    {
+        string list = App.Gov + "/gpmall-main-web/goodslibrary/goodsList?keyword=";
+        App.Load(App.Gov + "/gpmall-main-web/index?regionguid=1487001");
+        App.Ui(() => App.Field<AntdUI.Input>("BrowserUrl").Text = list);
+        App.Click("button1");
+        App.Until(() => App.Browser.Address == list);
+        App.Until(() => App.Browser.CanGoBack);
+        App.Click("button3");
+        App.Until(() => App.Browser.Address.Contains("/gpmall-main-web/index"));
+        App.Until(() => App.Browser.CanGoForward);
+        App.Click("button4");
+        App.Until(() => App.Browser.Address == list);
+        App.Until(() => App.Ui(() => App.Field<AntdUI.Input>("BrowserUrl").Text) == list);
+    }
+
+    [Fact]
+    public void RefreshReloadsThePage()
+    {
+        App.Load(App.Gov + "/gpmall-main-web/index?regionguid=1487001");
+        App.Eval("window.marker = 1;");
+        App.Click("refreshBtn");
+        App.Until(() => App.Eval("typeof window.marker") as string == "undefined");
+    }
+
+    [Fact]
+    public void NavigationButtonsOpenTheirPages()
+    {
+        (string button, string page)[] buttons =
+        {
+            ("GoodsCenterBtn", "/manage/goodslibrary/myGoodsList"),
+            ("CrawlZcyBtn", "/goodslibrary/goodsList?keyword="),
+            ("CrawlJd", "https://www.jd.com/"),
+            ("OrderCenterBtn", "/manage/bpoc/supOrderList"),
+            ("purchasingSupplierBtn", "https://ggzyjyzx.shandong.gov.cn:8182/gpfa-main-web/index"),
+        };
+        foreach (var (button, page) in buttons)
+        {
+            App.Click(button);
+            App.Until(() => App.Browser.Address.Contains(page));
+        }
+        App.Until(() => App.Browser.GetSourceAsync().Result.Contains("框架协议"));
+    }
+
+    [Fact]
+    public void SoftwareIndexNeedsALogin()
+    {
+        string account = Resource.sdzcy_account;
+        Resource.sdzcy_account = "";
+        try
+        {
+            App.Click("SoftWareIndex");
+            Assert.Equal("请先登录", App.CloseMessageBox());
+        }
+        finally
+        {
+            Resource.sdzcy_account = account;
+        }
+    }
+
+    [Fact]
+    public void PopupsStayInTheSameBrowser()
+    {
+        App.Load(App.Gov + "/gpmall-main-web/index?regionguid=1487001");
+        App.Eval("window.open('" + App.Gov + "/gpmall-main-web/goodslibrary/goodsList?keyword=popup')");
+        App.Until(() => App.Browser.Address.EndsWith("keyword=popup"));
+    }
+}
