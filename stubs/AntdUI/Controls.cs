@@ -101,7 +101,7 @@ namespace AntdUI
                     Text = text,
                     AutoSize = true,
                     Padding = new Padding(20, 12, 20, 12),
-                    BackColor = Color.FromArgb(240, 255, 255, 255),
+                    BackColor = Color.White,
                     BorderStyle = BorderStyle.FixedSingle,
                     Font = font ?? form.Font,
                 };

@@ -21,6 +21,7 @@ public class App
 {
     public const string Gov = "http://ggzyjyzx.shandong.gov.cn:8282";
     public static readonly Form1 Form;
+    public static readonly string StartAddress;
 
     static App()
     {
@@ -43,6 +44,7 @@ public class App
         ready.Wait(TimeSpan.FromSeconds(60));
         Form = created;
         Until(() => Browser.Address.Contains("gpmall-main-web/index"), 60);
+        StartAddress = Browser.Address;
     }
 
     public static ChromiumWebBrowser Browser => Form.chromeBrowser;
@@ -68,15 +70,19 @@ public class App
         }
     }
 
-    /// <summary>Loads url in Form1's browser and waits for its load to end.</summary>
+    /// <summary>
+    /// Loads url in Form1's browser and waits for its load to end. A marker in the query keeps an
+    /// earlier load of the same address from being taken for this one.
+    /// </summary>
     public static void Load(string url, int seconds = 30)
     {
+        string marker = "t=" + DateTime.Now.Ticks;
         var loaded = new ManualResetEventSlim();
-        EventHandler<FrameLoadEndEventArgs> handler = (s, e) => { if (e.Url == url || e.Url.StartsWith(url)) loaded.Set(); };
+        EventHandler<FrameLoadEndEventArgs> handler = (s, e) => { if (e.Url.EndsWith(marker)) loaded.Set(); };
         Browser.FrameLoadEnd += handler;
         try
         {
-            Ui(() => Browser.LoadUrl(url));
+            Ui(() => Browser.LoadUrl(url + (url.Contains("?") ? "&" : "?") + marker));
             Assert.True(loaded.Wait(TimeSpan.FromSeconds(seconds)), "not loaded: " + url);
         }
         finally

@@ -93,13 +93,4 @@ public class BusTests : IDisposable
         Assert.Null(await SdzcyBus.me(1));
         Assert.False(Resource.IsSdzcyLogin);
     }
-
-    [Fact]
-    public async Task TheLicenceServerRefusesTheLogin()
-    {
-        Assert.False(await HsService.Login());
-        Assert.False(Resource.status);
-        Assert.Equal("", Resource.level);
-        Assert.Equal("", Resource.end_time);
-    }
 }

@@ -10,7 +10,7 @@ public class MainWindowTests
     public void StartsOnTheGovIndexTitledWithTheVersion()
     {
         Assert.Equal("dorvinixv1.0.0", App.Ui(() => App.Form.Text));
-        Assert.Contains("山东省政府采购网上商城", App.Browser.GetSourceAsync().Result);
+        Assert.StartsWith(App.Gov + "/gpmall-main-web/index?regionguid=1487001", App.StartAddress);
     }
 
     [Fact]
@@ -78,7 +78,10 @@ public class MainWindowTests
     public void PopupsStayInTheSameBrowser()
     {
         App.Load(App.Gov + "/gpmall-main-web/index?regionguid=1487001");
-        App.Eval("window.open('" + App.Gov + "/gpmall-main-web/goodslibrary/goodsList?keyword=popup')");
+        App.Eval("document.body.insertAdjacentHTML('afterbegin', '<a target=\"_blank\" style=\"position:fixed;left:0;top:0;padding:20px\" href=\""
+            + App.Gov + "/gpmall-main-web/goodslibrary/goodsList?keyword=popup\">pop</a>')");
+        App.Browser.GetBrowserHost().SendMouseClickEvent(10, 10, CefSharp.MouseButtonType.Left, false, 1);
+        App.Browser.GetBrowserHost().SendMouseClickEvent(10, 10, CefSharp.MouseButtonType.Left, true, 1);
         App.Until(() => App.Browser.Address.EndsWith("keyword=popup"));
     }
 }

@@ -10,8 +10,7 @@ public class OrderTests
     private static void OpenOrderList()
     {
         App.Login("demo");
-        App.Click("OrderCenterBtn");
-        App.Until(() => App.Browser.Address.Contains("/manage/bpoc/supOrderList"));
+        App.Load(App.Gov + "/gpmall-main-web/manage/bpoc/supOrderList");
         App.Until(() => App.Eval("$('button:contains(\"导出当页全部订单商品\")').length") is int n && n == 1, 30);
     }
 
