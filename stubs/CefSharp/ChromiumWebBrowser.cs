@@ -27,7 +27,6 @@ namespace CefSharp.WinForms
         Task events = Task.CompletedTask, requests = Task.CompletedTask, input = Task.CompletedTask;
         readonly Dictionary<P.IRequest, IResourceRequestHandler> resourceHandlers = new Dictionary<P.IRequest, IResourceRequestHandler>();
         P.IPage page;
-        string lastPopup;
         bool loading;
         Task creating;
         Bitmap shot;
@@ -210,6 +209,8 @@ namespace CefSharp.WinForms
                 Address = d.GetProperty("url").GetString();
                 Post(ref events, () => History());
             }
+            else if (id == "Page.windowOpen")
+                OnWindowOpen(d.GetProperty("url").GetString());
             else if (id == "Page.loadEventFired")
             {
                 Post(ref events, async () =>
@@ -229,29 +230,17 @@ namespace CefSharp.WinForms
             Post(ref events, () => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(host, CanGoBack, CanGoForward, on)));
         }
 
-        // A popup's target URL, then the popup is closed and the handler decides (the project loads it here).
+        // A popup is closed at once: Page.windowOpen has given its URL to the handler (the project loads it here).
         async Task OnPopup(P.IPage popup)
         {
-            try
-            {
-                string id = popup.MainFrame.Id;
-                if (Interlocked.Exchange(ref lastPopup, id) == id) return; // Puppeteer may report a popup twice
-                string url = popup.Url;
-                for (int i = 0; i < 50 && (url == "" || url == "about:blank"); i++)
-                {
-                    await Task.Delay(100);
-                    url = popup.Url;
-                }
-                await popup.CloseAsync();
-                if (url == "" || url == "about:blank") return;
-                Post(ref events, () =>
-                {
-                    bool noJs = false;
-                    LifeSpanHandler?.OnBeforePopup(this, host, host, url, "", WindowOpenDisposition.NewForegroundTab, true, null, null, null, ref noJs, out _);
-                });
-            }
-            catch { }
+            try { await popup.CloseAsync(); } catch { }
         }
+
+        void OnWindowOpen(string url) => Post(ref events, () =>
+        {
+            bool noJs = false;
+            LifeSpanHandler?.OnBeforePopup(this, host, host, url, "", WindowOpenDisposition.NewForegroundTab, true, null, null, null, ref noJs, out _);
+        });
 
         async Task FileChoosers(P.IPage p)
         {

@@ -17,7 +17,7 @@ public class AppCollection : ICollectionFixture<App>
 /// The program as Program.Main starts it (code pages, Chromium, database, Form1), on its own UI
 /// thread, against the stand-in servers that run.sh starts.
 /// </summary>
-public class App
+public class App : IDisposable
 {
     public const string Gov = "http://ggzyjyzx.shandong.gov.cn:8282";
     public static readonly Form1 Form;
@@ -48,6 +48,9 @@ public class App
     }
 
     public static ChromiumWebBrowser Browser => Form.chromeBrowser;
+
+    /// <summary>Ends the gov login, so the licence timer makes no more calls while the test domain unloads.</summary>
+    public void Dispose() => Resource.IsSdzcyLogin = false;
 
     public static T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
 
