@@ -23,6 +23,7 @@ namespace CefSharp.WinForms
         readonly TaskCompletionSource<P.IPage> ready = new TaskCompletionSource<P.IPage>(TaskCreationOptions.RunContinuationsAsynchronously);
         readonly Host host;
         readonly object sync = new object();
+        string pending;
         // Serial queues: load events, request handler calls, input.
         Task events = Task.CompletedTask, requests = Task.CompletedTask, input = Task.CompletedTask;
         readonly Dictionary<P.IRequest, IResourceRequestHandler> resourceHandlers = new Dictionary<P.IRequest, IResourceRequestHandler>();
@@ -58,8 +59,15 @@ namespace CefSharp.WinForms
 
         public void LoadUrl(string url)
         {
-            if (!ready.Task.IsCompleted) Address = url; // the page loads it first
-            else Run(p => Send("Page.navigate", new { url }));
+            lock (sync)
+            {
+                if (!ready.Task.IsCompleted)
+                {
+                    Address = pending = url; // the page loads it once it exists
+                    return;
+                }
+            }
+            Run(p => Send("Page.navigate", new { url }));
         }
 
         public void Back() => Run(p => GoHistory(-1));
@@ -182,8 +190,13 @@ namespace CefSharp.WinForms
                 p.RequestFinished += (s, e) => OnRequestDone(e.Request, true);
                 p.RequestFailed += (s, e) => OnRequestDone(e.Request, false);
                 _ = Task.Run(() => FileChoosers(p));
-                ready.SetResult(p);
-                await Send("Page.navigate", new { url = Address });
+                string first;
+                lock (sync) { first = pending ?? Address; pending = null; }
+                await Send("Page.navigate", new { url = first });
+                // A load asked for while the first one was being sent goes after it.
+                string later;
+                lock (sync) { ready.SetResult(p); later = pending; }
+                if (later != null) await Send("Page.navigate", new { url = later });
             }
             catch (Exception ex)
             {

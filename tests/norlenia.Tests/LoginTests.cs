@@ -16,6 +16,8 @@ public class LoginTests
         App.Until(() => App.Browser.Address.EndsWith("goodsStore?supplierGuid=sup-001"));
         App.Until(() => Resource.CurrentSupplierName == "济南华信商贸有限公司");
         Assert.Equal("sup-001", Resource.CurrentSupplierGuid);
+        App.Click("SoftWareIndex");
+        App.Until(() => App.Browser.Address.StartsWith(Resource.UserCenterUrlRelease));
     }
 
     [Fact]

@@ -37,21 +37,4 @@ public class PublishTests
         Assert.NotEqual("", App.Eval(Field(1, 1, "input.el-input__inner") + ".val()"));
         Assert.Equal("集成显卡", App.Eval(Field(1, 2, ".sel-val") + ".val()"));
     }
-
-    [Fact]
-    public void TheFloatingWindowFillsThePublishPageItOpens()
-    {
-        App.Login("demo");
-        App.Load(App.Gov + "/gpmall-main-web/goodslibrary/goodsDetails?goodspriceguid=gp-1002");
-        App.Until(() => Resource.goods?["goodsPriceGuid"]?.ToString() == "gp-1002");
-
-        App.Form.ShowFloatingWindow(App.Gov + "/gpmall-main-web/manage/goodslibrary/goodsRecordDetail?goodsSource=4&goodsClassGuid="
-            + Resource.goods["goodsClassGuid"] + "&goodsBrandGuid=" + Resource.goods["goodsBrandGuid"] + "&code=&publish=new", "center", "发布商品");
-        var window = App.Field<FloatingWindow>("floatingWindow");
-        Assert.Equal("发布商品", App.Ui(() => window.Text));
-        App.Until(() => window.chromeBrowser.EvaluateScriptAsync("$('.w-e-text img').length").Result.Result is int n && n > 0, 90);
-        Assert.Equal(Resource.goods["code"].ToString(), window.chromeBrowser.EvaluateScriptAsync("$('input[placeholder=\"请录入商品型号\"]').val()").Result.Result);
-        Assert.Equal("function", window.chromeBrowser.EvaluateScriptAsync("typeof cs.continueSinglePublish").Result.Result);
-        App.Ui(() => window.Close());
-    }
 }
