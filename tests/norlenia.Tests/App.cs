@@ -22,6 +22,7 @@ public class App : IDisposable
     public const string Gov = "http://ggzyjyzx.shandong.gov.cn:8282";
     public static readonly Form1 Form;
     public static readonly string StartAddress;
+    private static readonly Thread UiThread;
 
     static App()
     {
@@ -38,6 +39,7 @@ public class App : IDisposable
             created.Shown += (s, e) => ready.Set();
             Application.Run(created);
         });
+        UiThread = thread;
         thread.SetApartmentState(ApartmentState.STA);
         thread.IsBackground = true;
         thread.Start();
@@ -49,8 +51,16 @@ public class App : IDisposable
 
     public static ChromiumWebBrowser Browser => Form.chromeBrowser;
 
-    /// <summary>Ends the gov login, so the licence timer makes no more calls while the test domain unloads.</summary>
-    public void Dispose() => Resource.IsSdzcyLogin = false;
+    /// <summary>
+    /// Ends the gov login, so the licence timer makes no more calls, and closes the program, as a
+    /// person would, before the test domain unloads.
+    /// </summary>
+    public void Dispose()
+    {
+        Resource.IsSdzcyLogin = false;
+        Ui(() => Form.Close());
+        UiThread.Join(TimeSpan.FromSeconds(20));
+    }
 
     public static T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
 
