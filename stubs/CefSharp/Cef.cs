@@ -30,9 +30,6 @@ namespace CefSharp
             {
                 Headless = true, ExecutablePath = "/usr/bin/chromium", UserDataDir = settings.CachePath?.Replace('\\', '/'), Args = args
             };
-            // Mono's configuration system is not safe to load from two threads at once (the app settings
-            // can come back empty); it is loaded here, before the browser's threads start.
-            System.Configuration.ConfigurationManager.GetSection("appSettings");
             // CefSharp calls back on Chromium's own threads; here callbacks and callers that block on
             // scripts share the thread pool, so it starts with enough threads not to starve.
             System.Threading.ThreadPool.GetMinThreads(out int workers, out int ports);

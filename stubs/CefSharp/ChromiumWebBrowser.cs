@@ -181,7 +181,8 @@ namespace CefSharp.WinForms
                 lock (JavascriptObjectRepository.Objects) objects = JavascriptObjectRepository.Objects.ToList();
                 foreach (var o in objects) await BindScript(p, o.Key, o.Value);
                 p.Client.MessageReceived += (s, e) => { try { OnCdpEvent(e.MessageID, e.MessageData); } catch { } };
-                p.Popup += (s, e) => Task.Run(() => OnPopup(e.PopupPage));
+                // A popup is closed at once: Page.windowOpen has given its URL to the handler (the project loads it here).
+                p.Popup += (s, e) => Task.Run(() => e.PopupPage.CloseAsync());
                 p.Response += (s, e) =>
                 {
                     if (e.Response.Request.IsNavigationRequest && e.Response.Frame?.ParentFrame == null) status = (int)e.Response.Status;
@@ -241,12 +242,6 @@ namespace CefSharp.WinForms
         {
             loading = on;
             Post(ref events, () => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(host, CanGoBack, CanGoForward, on)));
-        }
-
-        // A popup is closed at once: Page.windowOpen has given its URL to the handler (the project loads it here).
-        async Task OnPopup(P.IPage popup)
-        {
-            try { await popup.CloseAsync(); } catch { }
         }
 
         void OnWindowOpen(string url) => Post(ref events, () =>
@@ -326,11 +321,9 @@ namespace CefSharp.WinForms
             public Request(P.IRequest r)
             {
                 Url = r.Url;
-                Method = r.Method.Method;
                 foreach (var h in r.Headers) Headers[h.Key] = h.Value;
             }
             public string Url { get; }
-            public string Method { get; }
             public NameValueCollection Headers { get; } = new NameValueCollection();
         }
 
@@ -339,10 +332,8 @@ namespace CefSharp.WinForms
             public Response(P.IResponse r)
             {
                 StatusCode = (int)(r?.Status ?? 0);
-                MimeType = r != null && r.Headers.TryGetValue("content-type", out var t) ? t.Split(';')[0].Trim() : "";
             }
             public int StatusCode { get; }
-            public string MimeType { get; }
         }
 
         internal static ChromiumWebBrowser ForFrame(string frameId)
@@ -374,7 +365,6 @@ namespace CefSharp.WinForms
             {
                 string temp = Path.Combine(Cef.DownloadDir, guid), path = d.item.FullPath;
                 d.item.IsComplete = state == "completed" && !string.IsNullOrEmpty(path);
-                d.item.IsCancelled = !d.item.IsComplete;
                 if (d.item.IsComplete)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path));

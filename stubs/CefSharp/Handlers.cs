@@ -57,14 +57,12 @@ namespace CefSharp
     public interface IRequest
     {
         string Url { get; }
-        string Method { get; }
         NameValueCollection Headers { get; }
     }
 
     public interface IResponse
     {
         int StatusCode { get; }
-        string MimeType { get; }
     }
 
     public interface IRequestCallback { }
@@ -104,13 +102,10 @@ namespace CefSharp
 
     public class DownloadItem
     {
-        public int Id { get; set; }
         public string Url { get; set; }
         public string SuggestedFileName { get; set; }
         public string FullPath { get; set; }
         public bool IsComplete { get; set; }
-        public bool IsCancelled { get; set; }
-        public long ReceivedBytes { get; set; }
     }
 
     public interface IBeforeDownloadCallback
