@@ -20,7 +20,8 @@ public class requesthandler : RequestHandler
     protected override IResourceRequestHandler GetResourceRequestHandler(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame,
         IRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling)
     {
-        return request.Url.Contains("ggzyjyzx.shandong.gov.cn") ? new CaptureHandler() : null;
+        // Only the API calls carry the token and the answers captured; pages and pictures are not buffered.
+        return request.Url.Contains("ggzyjyzx.shandong.gov.cn") && request.Url.Contains("/api/") ? new CaptureHandler() : null;
     }
 
     private class CaptureHandler : ResourceRequestHandler
