@@ -16,6 +16,8 @@ setup() {
     [ -d stubs/Servers/node_modules/jquery ] || npm install --prefix stubs/Servers --no-audit --no-fund --silent
     mkdir -p ~/Desktop ~/Downloads
     dotnet build stubs/Servers -c Release -v q -nologo
+    # A test run rewrites the tests' own config (see README), so each build copies it afresh.
+    rm -f tests/norlenia.Tests/bin/Debug/net48/norlenia.Tests.dll.config
     dotnet build tests/norlenia.Tests -v q -nologo
 }
 

@@ -49,7 +49,8 @@ namespace CefSharp
         {
         }
 
-        static void Shutdown()
+        // Ends Chromium; the program's end calls it, and so does a host that unloads the program's domain.
+        public static void Shutdown()
         {
             var b = Browser;
             Browser = null;

@@ -52,14 +52,18 @@ public class App : IDisposable
     public static ChromiumWebBrowser Browser => Form.chromeBrowser;
 
     /// <summary>
-    /// Ends the gov login, so the licence timer makes no more calls, and closes the program, as a
-    /// person would, before the test domain unloads.
+    /// Ends the program before the test domain unloads, as its process would end: Mono crashes
+    /// when a timer callback or a browser message of the program runs while the domain unloads.
     /// </summary>
     public void Dispose()
     {
         Resource.IsSdzcyLogin = false;
+        using (var stopped = new ManualResetEvent(false))
+            if (Field<System.Threading.Timer>("_urlCheckTimer").Dispose(stopped)) stopped.WaitOne(TimeSpan.FromSeconds(20));
         Ui(() => Form.Close());
         UiThread.Join(TimeSpan.FromSeconds(20));
+        Cef.Shutdown();
+        Thread.Sleep(1000);
     }
 
     public static T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
