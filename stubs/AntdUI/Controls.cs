@@ -104,6 +104,9 @@ namespace AntdUI
                     BackColor = Color.White,
                     BorderStyle = BorderStyle.FixedSingle,
                     Font = font ?? form.Font,
+                    // Mono's TextRenderer, which Program.Main's SetCompatibleTextRenderingDefault(false)
+                    // chooses, leaves this padded, auto-sized label's text undrawn; GDI+ text draws it.
+                    UseCompatibleTextRendering = true,
                 };
                 form.Controls.Add(label);
                 label.Location = new Point((form.ClientSize.Width - label.PreferredWidth) / 2, 40);

@@ -30,6 +30,8 @@ public class App : IDisposable
         Form1 created = null;
         var thread = new Thread(() =>
         {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             var settings = new CefSettings { Locale = "zh-CN" };
             settings.CachePath = Path.Combine(Path.GetTempPath(), "norlenia-test-cache-" + Guid.NewGuid().ToString("N"));
