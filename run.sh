@@ -40,6 +40,7 @@ case "$1" in
         ;;
     start)
         setup; servers
+        export PATH="$PWD/stubs/bin:$PATH" # explorer.exe, which the contact button starts
         cd bin/Debug/net48
         if [ -z "$DISPLAY" ]; then
             xvfb-run -a -s "-screen 0 2560x1600x24" mono norlenia.exe

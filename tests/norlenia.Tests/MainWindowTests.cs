@@ -59,6 +59,28 @@ public class MainWindowTests
     }
 
     [Fact]
+    public void TheContactButtonStartsExplorerWithTheContactSite()
+    {
+        // A recording explorer.exe first on PATH, where run.sh start puts stubs/bin.
+        string dir = Path.Combine(Path.GetTempPath(), "norlenia-explorer-" + Guid.NewGuid().ToString("N")), log = Path.Combine(dir, "args");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "explorer.exe"), $"#!/bin/sh\necho \"$@\" > {log}.part && mv {log}.part {log}\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "explorer.exe")).WaitForExit();
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+        try
+        {
+            App.Click("mouseclickbtn");
+            App.Until(() => File.Exists(log));
+            Assert.Equal("http://helper.example/", File.ReadAllText(log).Trim());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+    }
+
+    [Fact]
     public void SoftwareIndexNeedsALogin()
     {
         string account = Resource.sdzcy_account;
