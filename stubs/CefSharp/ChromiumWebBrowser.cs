@@ -173,7 +173,7 @@ namespace CefSharp.WinForms
         {
             try
             {
-                var p = await Cef.Browser.NewPageAsync();
+                var p = await NewPage();
                 page = p;
                 await FitViewport();
                 await p.ExposeFunctionAsync<string, Task<object>>("__cefCall", Call);
@@ -202,6 +202,18 @@ namespace CefSharp.WinForms
             catch (Exception ex)
             {
                 ready.TrySetException(ex);
+            }
+        }
+
+        // Now and then Chromium leaves a new page's set-up unanswered and PuppeteerSharp waits out its
+        // three-minute protocol timeout; a page not made in 10 s is given up (and closed when it comes) for another.
+        static async Task<P.IPage> NewPage()
+        {
+            while (true)
+            {
+                var making = Cef.Browser.NewPageAsync();
+                if (await Task.WhenAny(making, Task.Delay(10000)) == making) return await making;
+                _ = making.ContinueWith(t => t.Result.CloseAsync(), TaskContinuationOptions.OnlyOnRanToCompletion);
             }
         }
 

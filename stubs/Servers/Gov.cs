@@ -62,6 +62,13 @@ static class Gov
         return ctx.Response.WriteAsync(answer.ToJsonString(Opts));
     }
 
+    /// <summary>The maker's public category list (JdForm's GetShelfCats): this platform's leaf categories.</summary>
+    public static Task ShelfCats(HttpContext ctx) => Json(ctx, 200, new JsonObject
+    {
+        ["code"] = 200,
+        ["data"] = new JsonArray(Cats.Where(c => S(c, "isLastChild") == "1").Select(c => (JsonNode)Pick(c, "goodsClassGuid", "goodsClassName")).ToArray()),
+    });
+
     static Task Fail(HttpContext ctx, int status, string message) =>
         Json(ctx, status, new JsonObject { ["code"] = status, ["message"] = message });
 

@@ -1,5 +1,6 @@
 // Stand-in for the servers the program talks to, answering by host name: the gov platform
-// (Gov.cs), JD's product pages and images, and the maker's licence server, which refuses all.
+// (Gov.cs), JD's product pages and images, and the maker's licence server, which refuses all but
+// its public category list (the gov platform's leaf categories): it grants no licence.
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -29,6 +30,10 @@ app.Run(async ctx =>
     {
         res.ContentType = "text/javascript";
         await res.SendFileAsync(Path.Combine(dir, "jquery.js"));
+    }
+    else if (host == "api.helper.example" && path == "/api/user/Account/GetShelfCats" && HttpMethods.IsGet(ctx.Request.Method))
+    {
+        await Gov.ShelfCats(ctx);
     }
     else if (host == "helper.example" || host.EndsWith(".helper.example"))
     {

@@ -73,8 +73,11 @@ public class App : IDisposable
     public static void Ui(Action action) => Form.Invoke(action);
 
     /// <summary>A private control or field of Form1, as the program wires it.</summary>
-    public static T Field<T>(string name) =>
-        (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Form);
+    public static T Field<T>(string name) => Field<T>(Form, name);
+
+    /// <summary>A private control or field of one of the program's windows.</summary>
+    public static T Field<T>(Form owner, string name) =>
+        (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
 
     /// <summary>Clicks a button of Form1 without waiting, as a click may open a modal box.</summary>
     public static void Click(string button) => Form.BeginInvoke(new Action(() => Field<System.Windows.Forms.Button>(button).PerformClick()));
@@ -110,7 +113,9 @@ public class App : IDisposable
         }
     }
 
-    public static object Eval(string script) => Browser.EvaluateScriptAsync(script).Result.Result;
+    public static object Eval(string script) => Eval(Browser, script);
+
+    public static object Eval(ChromiumWebBrowser browser, string script) => browser.EvaluateScriptAsync(script).Result.Result;
 
     private static Form OpenForm(Func<Form, bool> match) =>
         Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(match));
