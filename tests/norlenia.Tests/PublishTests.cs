@@ -16,12 +16,12 @@ public class PublishTests
         $"$('label[for=\"paramList[{group}].goodsClassParamList[{item}].paramValue\"]').next('.el-form-item__content').find('{inner}')";
 
     /// <summary>The publish page as SdzcyInsertData2 leaves it: model, price link with its picture, pictures with a main one, parameters.</summary>
-    private static void AssertFilled(ChromiumWebBrowser browser, string price, string link, int pictures)
+    private static void AssertFilled(ChromiumWebBrowser browser, string price, int pictures)
     {
         App.Until(() => App.Eval(browser, "$('.w-e-text img').length") is int n && n == pictures, 90);
         Assert.Equal("启天M455", App.Eval(browser, "$('input[placeholder=\"请录入商品型号\"]').val()"));
         Assert.Equal(price, App.Eval(browser, "$('input[placeholder=\"请录入市场价\"]:eq(1)').val()"));
-        Assert.Equal(link, App.Eval(browser, "$('input[placeholder=\"请录入网址链接\"]:eq(0)').val()"));
+        Assert.Equal("https://item.jd.com/100012345.html", App.Eval(browser, "$('input[placeholder=\"请录入网址链接\"]:eq(0)').val()"));
         Assert.Equal(1, App.Eval(browser, "$('.link .shot img').length"));
         Assert.Equal(pictures, App.Eval(browser, "$('.upload-image .thumb').length"));
         Assert.Equal(1, App.Eval(browser, "$('.upload-image .thumb.main').length"));
@@ -42,7 +42,7 @@ public class PublishTests
             + "&code=&spuGuid=&standGoodsGuid=&standGoodsListName=&isGoodsNameRule=true&publish=new");
         App.Until(() => App.Ui(() => App.Form.Controls.OfType<Label>().Any(l => l.Text == "正在写入数据,请稍候..")));
         App.Until(() => App.Ui(() => App.Form.Controls.OfType<Label>().Any(l => l.Text == "已完成数据写入")));
-        AssertFilled(App.Browser, "5299.00", "https://item.jd.com/100012345.html", 2);
+        AssertFilled(App.Browser, "5299.00", 2);
         Assert.Equal("台", App.Eval("$('input[placeholder=\"请录入计量单位\"]').val()"));
         Assert.Equal("USB3.0,HDMI", App.Eval(Field(1, 0, "input:checked") + ".map(function () { return this.value; }).get().join(',')"));
         Assert.NotEqual("", App.Eval(Field(1, 1, "input.el-input__inner") + ".val()"));
@@ -98,7 +98,7 @@ public class PublishTests
         try
         {
             Assert.Equal("sdzfcg-124336", SdzcyBus.getSdCatByJdName("台式机")["goodsClassGuid"].ToString());
-            AssertFilled(browser, "5299.00", "https://item.jd.com/100012345.html", 3);
+            AssertFilled(browser, "5299.00", 3);
             Assert.StartsWith(App.Gov + "/files/", App.Eval(browser, "$('.link .shot img').attr('src')") as string);
         }
         finally
@@ -121,7 +121,7 @@ public class PublishTests
         var browser = Confirm(jdForm);
         try
         {
-            AssertFilled(browser, "5199.00", "https://item.jd.com/100012345.html", 2);
+            AssertFilled(browser, "5199.00", 2);
         }
         finally
         {
