@@ -173,7 +173,7 @@ namespace CefSharp.WinForms
         {
             try
             {
-                var p = await NewPage();
+                var p = await Cef.Browser.NewPageAsync();
                 page = p;
                 await FitViewport();
                 await p.ExposeFunctionAsync<string, Task<object>>("__cefCall", Call);
@@ -202,18 +202,6 @@ namespace CefSharp.WinForms
             catch (Exception ex)
             {
                 ready.TrySetException(ex);
-            }
-        }
-
-        // Now and then Chromium leaves a new page's set-up unanswered and PuppeteerSharp waits out its
-        // three-minute protocol timeout; a page not made in 10 s is given up (and closed when it comes) for another.
-        static async Task<P.IPage> NewPage()
-        {
-            while (true)
-            {
-                var making = Cef.Browser.NewPageAsync();
-                if (await Task.WhenAny(making, Task.Delay(10000)) == making) return await making;
-                _ = making.ContinueWith(t => t.Result.CloseAsync(), TaskContinuationOptions.OnlyOnRanToCompletion);
             }
         }
 
@@ -454,7 +442,9 @@ namespace CefSharp.WinForms
                 {
                     await Task.Delay(delay);
                     shotPending = 0;
-                    var data = await page.ScreenshotDataAsync();
+                    // Straight to Chromium: PuppeteerSharp's own screenshot call keeps a count that its
+                    // NewPageAsync waits on, and now and then that wait held a new page for three minutes.
+                    var data = System.Convert.FromBase64String((await Send("Page.captureScreenshot", new { format = "png" })).Value.GetProperty("data").GetString());
                     // Mono's libgdiplus paints a 24-bit PNG bitmap onto a control as nothing: copy it to 32-bit ARGB, on the UI thread.
                     BeginInvoke((Action)(() =>
                     {
