@@ -248,7 +248,7 @@ namespace norlenia
         private async void ChromeBrowser_FrameLoadEnd1(object sender, FrameLoadEndEventArgs e)
         {
             var url = e.Url;
-            if (url == null) { return; }
+            if (url == null || !e.Frame.IsMain) { return; }
             Invoke(new MethodInvoker(() =>
             {
                 BrowserUrl.Text = url;
@@ -613,7 +613,7 @@ alert(targetElement.html());
 
 
 
-            var js = @"$('div.el-upload--list-text:first').offset();";
+            var js = @"var offset = $('div.el-upload--list-text:first').offset(); ({left: offset.left - window.scrollX, top: offset.top - window.scrollY});";
 
             // 使用EvaluateScriptAsync方法执行JavaScript
 
@@ -1196,30 +1196,30 @@ alert(targetElement.html());
             }
         }
 
-        public async void GoodsShelf(object? sender2, DoWorkEventArgs e1)
+        public void GoodsShelf(object? sender2, DoWorkEventArgs e1)
         {
             while (true)
             {
                 if (Resource.status && Resource.sdzcy_account != "" && Resource.ComppanyName != "" && Resource.second_cookie != "" && Resource.second_is_login)
                 {
-                    await HsService.CopyShopGoodsShelf();
+                    HsService.CopyShopGoodsShelf().GetAwaiter().GetResult();
                 }
 
 
-                await Task.Delay(10000);
+                Task.Delay(10000).Wait();
             }
         }
 
-        public async void TaskShelf(object? sender2, DoWorkEventArgs e1)
+        public void TaskShelf(object? sender2, DoWorkEventArgs e1)
         {
             while (true)
             {
                 if (Resource.status && Resource.sdzcy_account != "" && Resource.ComppanyName != "" && Resource.IsSdzcyLogin && Resource.second_is_login && Resource.task_status)
                 { 
-                   await HsService.dealTask();
+                   HsService.dealTask().GetAwaiter().GetResult();
                 }
 				
-				await Task.Delay(10000);
+				Task.Delay(10000).Wait();
 			}
         }
 
@@ -1258,6 +1258,7 @@ alert(targetElement.html());
             {
                 components.Dispose();
             }
+            if (disposing) _urlCheckTimer?.Dispose();
             base.Dispose(disposing);
         }
 

@@ -10,6 +10,7 @@ namespace norlenia
             {
                 components.Dispose();
             }
+            if (disposing) _httpClient.Dispose();
             base.Dispose(disposing);
         }
 

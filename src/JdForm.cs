@@ -95,7 +95,7 @@ namespace norlenia
             try
             {
                 var NewJarray = new JArray();
-                OriginalBrandsList = Resource.BrandList;
+                OriginalBrandsList = Resource.BrandList.ToList();
                 if (NewJarray != null && NewJarray.Count > 0)
                 {
                     OriginalBrandsList = NewJarray.ToObject<List<JObject>>();
@@ -128,9 +128,9 @@ namespace norlenia
                     JObject brandObj = new JObject();
                     brandObj["goodsBrandName"] = Resource.goods["goodsBrandName"];
                     brandObj["goodsBrandGuid"] = Resource.goods["goodsBrandGuid"];
-                    // OriginalBrandsList is the same list object as Resource.BrandList here, so
-                    // this Add also grows Resource.BrandList. The current brand is appended so
-                    // that SelectedValue in UpdateBrandsComboBoxOptions can find it.
+                    // OriginalBrandsList is a copy of Resource.BrandList here, so this Add leaves
+                    // Resource.BrandList as it is. The current brand is appended so that
+                    // SelectedValue in UpdateBrandsComboBoxOptions can find it.
                     OriginalBrandsList.Add(brandObj);
                 }
 
@@ -536,7 +536,7 @@ namespace norlenia
                     JObject result1 = new JObject();
                     try
                     {
-                        if (Resource.EnableWatermark == 1 && Resource.detail_watermark != null)
+                        if (Resource.EnableWatermark == 1 && Resource.main_watermark != null)
                         {
                             result1 = await SdzcyBus.UploadZcyPicFromByte(await HsService.AddWatermark(imageUrl, "main"), 1);
                         }
@@ -590,9 +590,9 @@ namespace norlenia
                         }
 
                         pictureListJd.Add(pictureObj);
-                        // This counts source images, not kept ones. If the first three all throw
-                        // or come back empty, nothing is kept, even when more images exist.
-                        if (i == 2) { break; }
+                        // This counts kept pictures: at most three, however many images were
+                        // skipped before them.
+                        if (pictureListJd.Count >= 3) { break; }
                     }
                 }
             }

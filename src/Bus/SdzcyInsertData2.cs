@@ -148,14 +148,17 @@ goodsExternalPriceList[0].click();
                     task3.Wait();
 
                     // The wait loop below treats an empty wait_uoload_url as the upload being
-                    // finished. ToString throws if picturePath is missing.
+                    // finished. ToString throws if picturePath is missing. The previous entry's
+                    // picture is first left to its file chooser.
+                    while (!string.IsNullOrEmpty(Resource.wait_uoload_url)) await Task.Delay(100);
                     Resource.wait_uoload_url = jb["picturePath"].ToString();
 
                     await Task.Delay(500);
 
-                    // jQuery offset() returns an object with left and top. MNMouseClick turns that
-                    // object into a real mouse click sent through the browser host.
-                    js = $"$('i.avatar-uploader-icon:eq({i - 1})').offset();";
+                    // jQuery offset() less the page's scroll gives left and top in the view.
+                    // MNMouseClick turns that object into a real mouse click sent through the
+                    // browser host.
+                    js = $"var offset = $('i.avatar-uploader-icon:eq({i - 1})').offset(); ({{left: offset.left - window.scrollX, top: offset.top - window.scrollY}});";
 
                     // 执行 JavaScript 代码
                     task3 = chromeBrowser.EvaluateScriptAsync(js);
@@ -212,7 +215,7 @@ goodsExternalPriceList[0].click();
                     Resource.wait_uoload_url = jb["filePath"].ToString();
 
 
-                    string js1 = @"var uploadImageDiv = $('.upload-image'); var avatarUploaderIcon = uploadImageDiv.find('.avatar-uploader-icon');avatarUploaderIcon.offset();";
+                    string js1 = @"var uploadImageDiv = $('.upload-image'); var avatarUploaderIcon = uploadImageDiv.find('.avatar-uploader-icon');var offset = avatarUploaderIcon.offset(); ({left: offset.left - window.scrollX, top: offset.top - window.scrollY});";
 
                     // 执行 JavaScript 代码
                     task3 = chromeBrowser.EvaluateScriptAsync(js1);
@@ -358,7 +361,7 @@ if (labelElement ) {{
     var inputElement = labelElement.nextElementSibling.querySelector('input.el-input__inner');
     if (inputElement) {{
 
-       inputElement.offset();
+       var offset = $(inputElement).offset(); ({{left: offset.left - window.scrollX, top: offset.top - window.scrollY}});
    
     }}
 }}

@@ -172,9 +172,9 @@ crumbList.push(items[i].textContent.trim());
             var parameterElements = document.querySelectorAll('.goods-base div.item');
           
 for (var i = 0; i < parameterElements.length; i++) {
-                var name = parameterElements[i].querySelector('div.name').textContent.trim();
+                var name = (parameterElements[i].querySelector('div.name')?.textContent || '').trim();
              
-var value = parameterElements[i].querySelector('div.text').textContent.trim();
+var value = (parameterElements[i].querySelector('div.text')?.textContent || '').trim();
 if(name!='' && value!='')              
 parameters[name] = value;
             }

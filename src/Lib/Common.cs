@@ -286,7 +286,7 @@ public class Common
         var sb = new StringBuilder();
         var byStr = Encoding.UTF8.GetBytes(str);
         for (var i = 0; i < byStr.Length; i++)
-            sb.Append("%" + Convert.ToString(byStr[i], 16));
+            sb.Append("%" + byStr[i].ToString("x2"));
         return sb.ToString();
     }
 
@@ -407,7 +407,7 @@ public class Common
         {
             for (var i = 0; i < myList.Count; i++)
             {
-                newRandoom = random.Next(0, myList.Count - 1);
+                newRandoom = random.Next(0, myList.Count);
                 if (newRandoom != i)
                 {
                     var temp = (JValue)myList[i];
@@ -434,9 +434,9 @@ public class Common
             httpRequest.Method = "GET";
             httpRequest.Timeout = 200;
             httpRequest.ContentType = "text/html;charset=utf-8";
-            var httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-            var stream = httpResponse.GetResponseStream();
-            var image = Image.FromStream(stream); //读取图片到image
+            using var httpResponse = (HttpWebResponse)httpRequest.GetResponse();
+            using var stream = httpResponse.GetResponseStream();
+            using var image = Image.FromStream(stream); //读取图片到image
 
             width = image.Width;
             height = image.Height;
@@ -532,12 +532,13 @@ public class Common
                 int indexStart = tempUrl.ToLower().IndexOf("src=\"");
                 if (indexStart != -1)
                 {
-                    // The URL is taken from the first "http" in the tag up to the next quote.
+                    // The URL is taken from the first "http" in the tag up to the next quote; a
+                    // tag without one gives none.
                     // Duplicates, "/" and blank entries are dropped, and the list is sorted. Any
                     // exception returns null.
                     indexStart = tempUrl.IndexOf("http");
                     var indexEnd = tempUrl.ToLower().IndexOf("\"", indexStart + 1);
-                    if (indexStart < 0) indexStart = 0;
+                    if (indexStart < 0) continue;
                     if (indexEnd >= tempUrl.Length) indexEnd = tempUrl.Length - 1;
                     if (indexStart < tempUrl.Length && indexEnd < tempUrl.Length)
                         tempUrl = tempUrl.Substring(indexStart, indexEnd - indexStart);
@@ -599,7 +600,7 @@ public class Common
             webrequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/31.0.1650.57 Safari/537.36";
             webrequest.AllowAutoRedirect = false;
 
-            var webresponse = (HttpWebResponse)webrequest.GetResponse();
+            using var webresponse = (HttpWebResponse)webrequest.GetResponse();
 
             var rsp = new StreamReader(webresponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
             if (rsp != "") result = "http://" + rsp;
@@ -618,8 +619,8 @@ public class Common
     /// <returns>图片的字节流</returns>
     public static byte[] ReadImage(string path)
     {
-        var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-        var br = new BinaryReader(fs);
+        using var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+        using var br = new BinaryReader(fs);
         var imgbyte = br.ReadBytes((int)fs.Length);
         return imgbyte;
     }

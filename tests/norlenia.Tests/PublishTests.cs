@@ -2,6 +2,7 @@ using CefSharp.WinForms;
 using Newtonsoft.Json.Linq;
 using norlenia.Bus;
 using norlenia.DB;
+using norlenia.JsObject;
 using norlenia.Lib;
 using System.Reflection;
 using System.Web;
@@ -46,6 +47,25 @@ public class PublishTests
         Assert.Equal("台", App.Eval("$('input[placeholder=\"请录入计量单位\"]').val()"));
         Assert.Equal("USB3.0,HDMI", App.Eval(Field(1, 0, "input:checked") + ".map(function () { return this.value; }).get().join(',')"));
         Assert.NotEqual("", App.Eval(Field(1, 1, "input.el-input__inner") + ".val()"));
+    }
+
+    [Fact]
+    public async Task ContinuingAPublishOfGoodsWithoutPicturesFillsThePublishPage()
+    {
+        App.Login("demo");
+        Resource.goods = new JObject
+        {
+            ["source_type"] = "1", ["price"] = "4999.00", ["salesPrice"] = "4999.00", ["code"] = "启天M455", ["goodsPriceGuid"] = "100012345",
+            ["mainpic"] = "http://img14.360buyimg.com/n1/jfs/t1/101/main.jpg", ["goodsClassGuid"] = "sdzfcg-124336", ["goodsClassName"] = "台式计算机",
+            ["goodsBrandGuid"] = "767", ["goodsBrandName"] = "联想/LENOVO",
+        };
+        // The page's cs.ContinueSinglePublish(), behind the licence as every cs call.
+        Assert.Equal("", await new CSObj(App.Form).ContinueSinglePublish());
+        App.Until(() => App.Ui(() => App.Form.Controls.OfType<Label>().Any(l => l.Text == "正在写入数据,请稍候..")));
+        App.Until(() => App.Ui(() => App.Form.Controls.OfType<Label>().Any(l => l.Text == "已完成数据写入")), 60);
+        Assert.Equal("4999.00", App.Eval("$('input[placeholder=\"请录入市场价\"]:eq(1)').val()"));
+        Assert.Equal("https://item.jd.com/100012345.html", App.Eval("$('input[placeholder=\"请录入网址链接\"]:eq(0)').val()"));
+        Assert.Equal(1, App.Eval("$('.link .shot img').length"));
     }
 
     /// <summary>

@@ -40,6 +40,13 @@ public class RuleTests
     }
 
     [Fact]
+    public void DetailPictureLinksAreTheTagsHttpAddressesOnce()
+    {
+        var links = Common.GetPicLinks("<p><img src=\"/local/a.jpg\" /><img src='https://img14.360buyimg.com/b.jpg' /><img src=\"https://img14.360buyimg.com/b.jpg\"></p>");
+        Assert.Equal(new[] { "https://img14.360buyimg.com/b.jpg" }, links.Cast<string>());
+    }
+
+    [Fact]
     public async Task Sm2DecryptsC1C3C2HexWithOrWithoutTheLeading04()
     {
         var curve = GMNamedCurves.GetByName("sm2p256v1");
